@@ -21,6 +21,12 @@ namespace BindableAbsoluteLottieLoader
             BindableProperty.Create(nameof(LottieAnimation), typeof(string), typeof(BindableAnimationViewControl),
                 "Loader.json", BindingMode.TwoWay, propertyChanged: AnimationPropertyChanged);
 
+        // The change handler never runs for the default file, so it is copied here.
+        public BindableAnimationViewControl()
+        {
+            Animation = LottieAnimation;
+        }
+
         // Event Handler
         private static void IsLoadingPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {

@@ -18,15 +18,7 @@ namespace Tangent.Controls
 
         public static readonly BindableProperty ColumnsProperty
                          = BindableProperty.Create(nameof(Columns), typeof(int), typeof(ImageGrid), 3, BindingMode.TwoWay,
-                         propertyChanged: (bindable, oldValue, newValue) =>
-                         {
-                             var view = bindable as ImageGrid;
-                             view.ColumnDefinitions.Clear();
-                             for (int i = 0; i < (int)newValue; i++)
-                             {
-                                 view.ColumnDefinitions.Add(new ColumnDefinition());
-                             }
-                         });
+                         propertyChanged: HandleColumnsChanged);
 
         public Int32 Columns
         {

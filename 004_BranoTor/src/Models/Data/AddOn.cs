@@ -12,6 +12,24 @@ namespace BranoTor.Models.Data
     /// </summary>
     public class AddOn : BaseDataModel
     {
+        public AddOn()
+        {
+        }
+
+        /// <summary>
+        /// Copies a catalogue add-on's name, phones, types and packages; a null add-on copies nothing.
+        /// </summary>
+        protected AddOn(AddOn addOn)
+        {
+            if (addOn != null)
+            {
+                Name = addOn.Name;
+                Phones = addOn.Phones;
+                Types = addOn.Types;
+                Packages = addOn.Packages;
+            }
+        }
+
         private string _name;
 
         public string Name

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipTermsAndConditionsPage : BaseContentPage
+    {
+        public VoipTermsAndConditionsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

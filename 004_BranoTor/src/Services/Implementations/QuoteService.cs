@@ -39,8 +39,8 @@ namespace BranoTor.Services.Implementations
 
         public async Task<PollQuoteResponse> PollForQuote(string taskId, string apikey)
         {
-            // The poll URL is built from _baseUrl directly and does not use _url.
-            var pollQuoteUrl = _baseUrl + "task/" + taskId + "/";
+            // The poll URL is the quote service's task endpoint; it does not use _url.
+            var pollQuoteUrl = _baseUrl + Constants.ServiceURLs.QuoteURL + Constants.ServiceURLs.TaskEndpoint + taskId + "/";
             var pollQuoteResponse = await _httpService.GetAsync<TaskResponse<PollQuoteResponse>>(pollQuoteUrl, null, apikey);
             // A "500" status gives a response with null order and quote numbers, so callers see a
             // blank result rather than the server payload.

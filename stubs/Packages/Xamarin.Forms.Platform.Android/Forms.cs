@@ -22,6 +22,7 @@ namespace Xamarin.Forms
 
         public static void Init(Activity activity, Bundle bundle)
         {
+            Platform.Android.PlatformServices.MainThread = SynchronizationContext.Current;
             if (IsInitialized)
                 return;
             Device.PlatformServices = new Platform.Android.PlatformServices();
@@ -70,9 +71,14 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    class PlatformServices : IPlatformServices
+    public class PlatformServices : IPlatformServices
     {
         static readonly HttpClient Http = new HttpClient();
+
+        /// <summary>
+        /// The host's main thread, as it was when Forms.Init ran there.
+        /// </summary>
+        public static SynchronizationContext MainThread { get; set; }
 
         public bool IsInvokeRequired => false;
 
@@ -86,11 +92,10 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public void BeginInvokeOnMainThread(Action action)
         {
-            var context = SynchronizationContext.Current;
-            if (context == null)
+            if (MainThread == null)
                 action();
             else
-                context.Post(_ => action(), null);
+                MainThread.Post(_ => action(), null);
         }
 
         public Ticker CreateTicker() => new StandInTicker();
@@ -142,7 +147,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            var context = SynchronizationContext.Current;
+            var context = MainThread;
             Timer timer = null;
             timer = new Timer(_ =>
             {

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class AddOnPage : BaseContentPage
+    {
+        public AddOnPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

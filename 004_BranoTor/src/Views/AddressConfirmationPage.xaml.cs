@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class AddressConfirmationPage : BaseContentPage
+    {
+        public AddressConfirmationPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

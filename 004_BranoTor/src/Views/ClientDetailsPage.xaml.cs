@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class ClientDetailsPage : BaseContentPage
+    {
+        public ClientDetailsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

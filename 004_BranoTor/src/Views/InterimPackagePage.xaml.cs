@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class InterimPackagePage : BaseContentPage
+    {
+        public InterimPackagePage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class MapPage : BaseContentPage
+    {
+        public MapPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

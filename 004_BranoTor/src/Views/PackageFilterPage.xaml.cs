@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class PackageFilterPage : BaseContentPage
+    {
+        public PackageFilterPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class PackagePage : BaseContentPage
+    {
+        public PackagePage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class QuotePage : BaseContentPage
+    {
+        public QuotePage()
+        {
+            InitializeComponent();
+        }
+    }
+}

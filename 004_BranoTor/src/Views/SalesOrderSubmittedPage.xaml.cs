@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class SalesOrderSubmittedPage : BaseContentPage
+    {
+        public SalesOrderSubmittedPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class SearchForClientPage : BaseContentPage
+    {
+        public SearchForClientPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class SelectContactPage : BaseContentPage
+    {
+        public SelectContactPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

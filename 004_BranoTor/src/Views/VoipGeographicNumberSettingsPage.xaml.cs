@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipGeographicNumberSettingsPage : BaseContentPage
+    {
+        public VoipGeographicNumberSettingsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipNumberSelectionPage : BaseContentPage
+    {
+        public VoipNumberSelectionPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

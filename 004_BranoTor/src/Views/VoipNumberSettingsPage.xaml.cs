@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipNumberSettingsPage : BaseContentPage
+    {
+        public VoipNumberSettingsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

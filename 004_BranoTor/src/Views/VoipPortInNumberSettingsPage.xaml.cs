@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipPortInNumberSettingsPage : BaseContentPage
+    {
+        public VoipPortInNumberSettingsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BranoTor.Views
+{
+    public partial class VoipProductSelectionPage : BaseContentPage
+    {
+        public VoipProductSelectionPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

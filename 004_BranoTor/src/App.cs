@@ -30,6 +30,7 @@ namespace BranoTor
         protected override async void OnInitialized()
         {
             StoreSettings(Container.Resolve(typeof(ISharedPreferenceHelper)) as ISharedPreferenceHelper);
+            await ((IQuoteDbHelper)Container.Resolve(typeof(IQuoteDbHelper))).CreateQuoteTableAsync();
             await NavigationService.NavigateAsync("NavigationPage/MapPage");
         }
 
@@ -60,6 +61,7 @@ namespace BranoTor
             containerRegistry.Register<IQuoteService, QuoteService>();
             containerRegistry.Register<IValidationHelper, ValidationHelper>();
             containerRegistry.Register<IAddOnHelper, AddOnHelper>();
+            containerRegistry.Register<IQuoteDbHelper, QuoteDbHelper>();
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MapPage, MapPageViewModel>();

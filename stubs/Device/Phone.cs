@@ -195,10 +195,10 @@ namespace PhoneDevice
                 case "pick" when target is Picker picker && int.TryParse(text, out var index) && index >= 0 && index < picker.Items.Count:
                     picker.SelectedIndex = index;
                     return null;
-                case "toggle" when target is Switch toggle:
+                case "toggle" when Inner<Switch>(target) is Switch toggle:
                     toggle.IsToggled = !toggle.IsToggled;
                     return null;
-                case "slide" when target is Slider slider && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var value) && value >= slider.Minimum && value <= slider.Maximum:
+                case "slide" when Inner<Slider>(target) is Slider slider && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var value) && value >= slider.Minimum && value <= slider.Maximum:
                     slider.Value = value;
                     return null;
                 case "date" when target is DatePicker datePicker && DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date):
@@ -248,7 +248,24 @@ namespace PhoneDevice
                 .Select(field => (field.Name, (Element)field.GetValue(page)));
         }
 
-        Element Find(string name) => Named().FirstOrDefault(item => item.Name == name).Control;
+        /// <summary>
+        /// A named control, or "NAME.INDEX": the INDEX-th item a named layout shows.
+        /// </summary>
+        Element Find(string name)
+        {
+            var parts = name.Split('.');
+            var control = Named().FirstOrDefault(item => item.Name == parts[0]).Control;
+            if (parts.Length == 1)
+                return control;
+            return control is Layout<View> layout && int.TryParse(parts[1], out var index) && index >= 0 && index < layout.Children.Count
+                ? layout.Children[index] : null;
+        }
+
+        /// <summary>
+        /// The control itself when it is of the kind, else the first of that kind inside it.
+        /// </summary>
+        static T Inner<T>(Element element) where T : Element =>
+            element as T ?? (element as Layout)?.Children.Select(child => Inner<T>(child)).FirstOrDefault(found => found != null);
 
         static bool IsShown(Element element)
         {
@@ -270,8 +287,11 @@ namespace PhoneDevice
                 if (!IsShown(control))
                     state += " [hidden]";
                 _output.WriteLine($"{control.GetType().Name} {name}: {state}");
-                if (control is ListView list && IsShown(list))
-                    foreach (var (row, index) in Rows(list).Select((row, index) => (row, index)))
+                var rows = control is ListView list ? Rows(list)
+                    : control is Layout<View> items && BindableLayout.GetItemsSource(items) != null ? items.Children.Select(child => string.Join(" | ", Texts(child).Where(text => !string.IsNullOrEmpty(text)))).ToList()
+                    : new List<string>();
+                if (IsShown(control))
+                    foreach (var (row, index) in rows.Select((row, index) => (row, index)))
                         _output.WriteLine($"  [{index}] {row}");
             }
         }
@@ -288,10 +308,11 @@ namespace PhoneDevice
                 case Slider slider: return $"{slider.Value.ToString(CultureInfo.InvariantCulture)} of {slider.Maximum.ToString(CultureInfo.InvariantCulture)}";
                 case DatePicker datePicker: return datePicker.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 case ListView list: return $"{Rows(list).Count} rows, height {list.HeightRequest.ToString(CultureInfo.InvariantCulture)}";
+                case Layout<View> layout when BindableLayout.GetItemsSource(layout) != null: return $"{layout.Children.Count} items";
                 case Map map: return $"{map.SelectedPosition.Latitude.ToString(CultureInfo.InvariantCulture)},{map.SelectedPosition.Longitude.ToString(CultureInfo.InvariantCulture)}";
                 case ImageGrid grid: return $"{grid.Children.Count} tiles: " + string.Join(", ", grid.Children.OfType<Grid>().Select(tile => (tile.Children[0] as Image)?.Source is FileImageSource file ? Path.GetFileName(file.File) : "?"));
                 case BindableAbsoluteLottieLoader.BindableLoader loader: return loader.IsLoading ? $"loading: {loader.LoadingText}" : "idle";
-                default: return "";
+                default: return string.Join(" | ", Texts(control).Where(text => !string.IsNullOrEmpty(text)));
             }
         }
 
@@ -328,6 +349,12 @@ namespace PhoneDevice
                     return Texts(viewCell.View);
                 case Label label:
                     return label.IsVisible ? new[] { label.Text } : new string[0];
+                case Switch toggle:
+                    return new[] { toggle.IsToggled ? "on" : "off" };
+                case CheckBox checkBox:
+                    return new[] { checkBox.IsChecked ? "[x]" : "[ ]" };
+                case Slider slider:
+                    return new[] { $"{slider.Value.ToString(CultureInfo.InvariantCulture)} of {slider.Maximum.ToString(CultureInfo.InvariantCulture)}" };
                 case Layout layout:
                     return layout.IsVisible ? layout.Children.SelectMany(child => Texts(child)) : new string[0];
                 default:

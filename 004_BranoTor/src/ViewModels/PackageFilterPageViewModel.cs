@@ -101,13 +101,13 @@ namespace BranoTor.ViewModels
         /// </summary>
         public DelegateCommand CloseModal => new DelegateCommand(async () =>
         {
-            // A new empty set is sent back under "Back" so the previous screen can drop its
+            // A new empty set is sent back under "PackagesFilter" so the previous screen drops its
             // filters, and the set this page held is left as it was.
             PackageFilterGroup = new ObservableCollection<FilterGroup<dynamic>>();
 
             var parameters = new NavigationParameters
             {
-                { "Back", PackageFilterGroup }
+                { "PackagesFilter", PackageFilterGroup }
             };
 
             await _navigationService.GoBackAsync(parameters);

@@ -12,13 +12,27 @@ namespace Tests
     {
         public static readonly GpsPosition Parkview = new GpsPosition(-26.1615, 28.0300);
 
-        public static (Phone Phone, string Output) Run(GpsPosition location, params string[] lines)
+        public static (Phone Phone, string Output) Run(GpsPosition location, params string[] lines) =>
+            Run(Backend.Url, new StringReader(string.Join("\n", lines)), location);
+
+        public static (Phone Phone, string Output) Run(string baseUrl, TextReader input, GpsPosition location, string camera = null)
         {
-            Environment.SetEnvironmentVariable("BRANOTOR_BASEURL", Backend.Url);
+            Environment.SetEnvironmentVariable("BRANOTOR_BASEURL", baseUrl);
             var output = new StringWriter();
-            var phone = new Phone(new StringReader(string.Join("\n", lines)), output, location);
+            var phone = new Phone(input, output, location, camera);
             phone.Run();
             return (phone, output.ToString());
+        }
+
+        /// <summary>
+        /// The app's folder (the user's documents folder here) is a fresh temporary one for the test run.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseATemporaryHome()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "branotor-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", home);
         }
 
         /// <summary>

@@ -62,6 +62,7 @@ namespace BranoTor
             containerRegistry.Register<IValidationHelper, ValidationHelper>();
             containerRegistry.Register<IAddOnHelper, AddOnHelper>();
             containerRegistry.Register<IQuoteDbHelper, QuoteDbHelper>();
+            containerRegistry.Register<ICameraHelper, CameraHelper>();
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MapPage, MapPageViewModel>();

@@ -27,11 +27,12 @@ namespace PhoneDevice
         readonly MainLoop _loop = new MainLoop();
         readonly Queue<AlertArguments> _alerts = new Queue<AlertArguments>();
 
-        public Phone(TextReader input, TextWriter output, Plugin.Geolocator.Abstractions.Position location = null)
+        public Phone(TextReader input, TextWriter output, Plugin.Geolocator.Abstractions.Position location = null, string cameraImage = null)
         {
             _input = input;
             _output = output;
             Plugin.Geolocator.CrossGeolocator.Current = new Plugin.Geolocator.Geolocator(location);
+            Plugin.Media.CrossMedia.Current = new Plugin.Media.Media(cameraImage);
         }
 
         public PrismApplication App { get; private set; }
@@ -41,6 +42,7 @@ namespace PhoneDevice
         public static void Main(string[] args)
         {
             Plugin.Geolocator.Abstractions.Position location = null;
+            string camera = null;
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--location")
@@ -48,8 +50,10 @@ namespace PhoneDevice
                     var parts = args[i + 1].Split(',');
                     location = new Plugin.Geolocator.Abstractions.Position(Number(parts[0]), Number(parts[1]));
                 }
+                else if (args[i] == "--camera")
+                    camera = Path.GetFullPath(args[i + 1]);
             }
-            new Phone(Console.In, Console.Out, location).Run();
+            new Phone(Console.In, Console.Out, location, camera).Run();
         }
 
         /// <summary>

@@ -445,7 +445,7 @@ namespace BranoTor.ViewModels
 				// A null file or path returns "", so TakePhotoCommand adds nothing and shows no
 				// error. An unsupported camera returns null, which triggers the camera error
 				// dialog.
-				if (photo != null && photo.File != null && photo.Path != null)
+				if (photo != null && (photo.File != null && photo.Path != null || !photo.IsSupported))
 				{
 					if (photo.IsSupported)
 					{

@@ -32,32 +32,6 @@ namespace Tests
 
         static T ViewModel<T>(PhoneDevice.Phone phone) => Assert.IsType<T>(phone.TopPage.BindingContext);
 
-        /// <summary>
-        /// Lines that run a hook just before a given line is read.
-        /// </summary>
-        class ScriptReader : TextReader
-        {
-            readonly Queue<string> _lines;
-            readonly string _trigger;
-            readonly Action _hook;
-
-            public ScriptReader(IEnumerable<string> lines, string trigger, Action hook)
-            {
-                _lines = new Queue<string>(lines);
-                _trigger = trigger;
-                _hook = hook;
-            }
-
-            public override string ReadLine()
-            {
-                if (_lines.Count == 0)
-                    return null;
-                if (_lines.Peek() == _trigger)
-                    _hook();
-                return _lines.Dequeue();
-            }
-        }
-
         static string CameraImage()
         {
             var path = Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N") + ".png");

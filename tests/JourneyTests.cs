@@ -44,6 +44,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePageLoaderShowsItsTextOverThePageWhileItIsBusy()
+        {
+            BindableAbsoluteLottieLoader.BindableLoader loader = null;
+            (bool, string)? seen = null;
+            var reader = new ScriptReader(new[] { "type AddressQuery Karoo", "search AddressQuery", "tap Save", "tap Continue", "yes" }, "yes", () =>
+            {
+                var page = (Xamarin.Forms.ContentPage)Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last();
+                loader = (BindableAbsoluteLottieLoader.BindableLoader)page.Content;
+                seen = (loader.IsLoading, loader.LoadingText);
+            });
+            Run(Backend.Url, reader, Parkview);
+            Assert.Equal((true, "Fetching Packages..."), seen);
+            Assert.False(loader.IsLoading);
+        }
+
+        [Fact]
         public void PackagesAreSortedAndFilteredThroughTheFilterPage()
         {
             var (phone, output) = Run(Parkview, ToParkviewPackages);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using PhoneDevice;
 using GpsPosition = Plugin.Geolocator.Abstractions.Position;
@@ -11,6 +12,32 @@ namespace Tests
     public static class Phones
     {
         public static readonly GpsPosition Parkview = new GpsPosition(-26.1615, 28.0300);
+
+        /// <summary>
+        /// Lines that run a hook just before a given line is read.
+        /// </summary>
+        public class ScriptReader : TextReader
+        {
+            readonly Queue<string> _lines;
+            readonly string _trigger;
+            readonly Action _hook;
+
+            public ScriptReader(IEnumerable<string> lines, string trigger, Action hook)
+            {
+                _lines = new Queue<string>(lines);
+                _trigger = trigger;
+                _hook = hook;
+            }
+
+            public override string ReadLine()
+            {
+                if (_lines.Count == 0)
+                    return null;
+                if (_lines.Peek() == _trigger)
+                    _hook();
+                return _lines.Dequeue();
+            }
+        }
 
         public static (Phone Phone, string Output) Run(GpsPosition location, params string[] lines) =>
             Run(Backend.Url, new StringReader(string.Join("\n", lines)), location);

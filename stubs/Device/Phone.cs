@@ -3,7 +3,6 @@
 // answered by the next line ("yes" accepts, "no" cancels). GPS and camera are its hardware: a location
 // and an image file may be given at start.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -90,7 +89,7 @@ namespace PhoneDevice
         /// Runs the action, lets the app finish the work it started (answering its alerts from the
         /// input), then prints the screen.
         /// </summary>
-        void Settle(Action action)
+        void Settle(Action action, bool print = true)
         {
             Guard(action);
             while (true)
@@ -107,13 +106,16 @@ namespace PhoneDevice
                 }
                 if (_loop.Operations <= 0)
                     break;
-                if (!_loop.RunNext(Patience))
+                var ran = true;
+                Guard(() => ran = _loop.RunNext(Patience));
+                if (!ran)
                 {
                     _output.WriteLine("(the app is still busy)");
                     break;
                 }
             }
-            PrintScreen();
+            if (print)
+                PrintScreen();
         }
 
         void Guard(Action action)
@@ -216,24 +218,6 @@ namespace PhoneDevice
                     return null;
                 default:
                     return $"Cannot {action} {target?.StyleId ?? ""} {text}".TrimEnd() + ".";
-            }
-        }
-
-        void Settle(Action action, bool print)
-        {
-            if (print)
-                Settle(action);
-            else
-            {
-                Guard(action);
-                while (_loop.HasWork || _loop.Operations > 0 || _alerts.Count > 0)
-                {
-                    if (_alerts.Count > 0)
-                        Answer(_alerts.Dequeue());
-                    else if (!_loop.RunNext(Patience))
-                        break;
-                    ShowPages();
-                }
             }
         }
 

@@ -276,7 +276,7 @@ namespace PhoneDevice
                     state += " [hidden]";
                 _output.WriteLine($"{control.GetType().Name} {name}: {state}");
                 var rows = control is ListView list ? Rows(list)
-                    : control is Layout<View> items && BindableLayout.GetItemsSource(items) != null ? items.Children.Select(child => string.Join(" | ", Texts(child).Where(text => !string.IsNullOrEmpty(text)))).ToList()
+                    : control is Layout<View> items && BindableLayout.GetItemsSource(items) != null ? items.Children.Select(RowText).ToList()
                     : new List<string>();
                 if (IsShown(control))
                     foreach (var (row, index) in rows.Select((row, index) => (row, index)))
@@ -300,7 +300,7 @@ namespace PhoneDevice
                 case Map map: return $"{map.SelectedPosition.Latitude.ToString(CultureInfo.InvariantCulture)},{map.SelectedPosition.Longitude.ToString(CultureInfo.InvariantCulture)}";
                 case ImageGrid grid: return $"{grid.Children.Count} tiles: " + string.Join(", ", grid.Children.OfType<Grid>().Select(tile => (tile.Children[0] as Image)?.Source is FileImageSource file ? Path.GetFileName(file.File) : "?"));
                 case BindableAbsoluteLottieLoader.BindableLoader loader: return loader.IsLoading ? $"loading: {loader.LoadingText}" : "idle";
-                default: return string.Join(" | ", Texts(control).Where(text => !string.IsNullOrEmpty(text)));
+                default: return RowText(control);
             }
         }
 
@@ -322,10 +322,15 @@ namespace PhoneDevice
                     continue;
                 }
                 cell.BindingContext = item;
-                rows.Add(string.Join(" | ", Texts(cell).Where(text => !string.IsNullOrEmpty(text))));
+                rows.Add(RowText(cell));
             }
             return rows;
         }
+
+        /// <summary>
+        /// What an element shows, its texts joined.
+        /// </summary>
+        static string RowText(object element) => string.Join(" | ", Texts(element).Where(text => !string.IsNullOrEmpty(text)));
 
         static IEnumerable<string> Texts(object element)
         {

@@ -31,12 +31,7 @@ namespace Prism.Ioc
         IContainerRegistry RegisterForNavigation<TView>() where TView : Page;
     }
 
-    public interface IContainerProvider
-    {
-        object Resolve(Type type);
-    }
-
-    public class Container : IContainerRegistry, IContainerProvider
+    public class Container : IContainerRegistry
     {
         readonly Dictionary<Type, Func<object>> _factories = new Dictionary<Type, Func<object>>();
         readonly Dictionary<string, (Type View, Type ViewModel)> _pages = new Dictionary<string, (Type, Type)>();

@@ -81,9 +81,11 @@ namespace Tests
             Assert.Contains("ALERT Warning: Please note: If you continue, the sales order will be rejected by fastrack.", output);
             Assert.Contains("[0] Lerato Nkosi", Screen(output));
 
-            (phone, output) = Run(Parkview, Then(ToClientSearch, "type IdPassportNumber P1234567", "tap Search", "row Accounts 0", "yes"));
+            (phone, output) = Run(Parkview, Then(ToClientSearch, "type IdPassportNumber P1234567", "tap Search", "row Accounts 0", "yes",
+                "type IdPassportNumber 8001015009087", "tap Search", "row Accounts 1"));
             Assert.Contains("ALERT Error: This is a sponsored account. You cannot add fibre to this account. [Ok]", output);
-            Assert.IsType<SearchForClientPage>(phone.TopPage);
+            Assert.Contains("[0] Thabo Nkosi | 8001015009087 | ", Screen(output));
+            Assert.IsType<SelectContactPage>(phone.TopPage);
         }
 
         [Fact]

@@ -129,8 +129,9 @@ namespace BranoTor.ViewModels
             {
                 try
                 {
-                    // TouchCount blocks repeat taps until OnNavigatedTo resets it to zero. Taps
-                    // after the first are still counted but do nothing.
+                    // TouchCount blocks repeat taps until OnNavigatedTo, or a tap that ends in an
+                    // error alert, resets it to zero. Taps during a tap in progress are still
+                    // counted but do nothing.
                     TouchCount++;
                     if (TouchCount <= 1)
                     {
@@ -154,15 +155,18 @@ namespace BranoTor.ViewModels
                 }
                 catch (ArgumentException e)
                 {
+                    TouchCount = 0;
                     await _pageDialogService.DisplayAlertAsync("Error", e.Message, "Ok");
                 }
                 catch (HttpServiceException e)
                 {
+                    TouchCount = 0;
                     string message = ServiceConstants.HandleErrorCode(e.StatusCode);
                     await _pageDialogService.DisplayAlertAsync("Error", message, "Ok");
                 }
                 catch (Exception)
                 {
+                    TouchCount = 0;
                     string message = ServiceConstants.HandleErrorCode(HttpStatusCode.Ambiguous);
                     await _pageDialogService.DisplayAlertAsync("Error", message, "Ok");
                 }

@@ -19,17 +19,9 @@ namespace BranoTor.Models.Data
             set => SetProperty( ref selectedPackage, value, dr.SelectedPackage );
         }
 
-        public LteAddOn(AddOn addOn )
+        // A null addOn leaves the copied members unset, and Price then stays zero.
+        public LteAddOn(AddOn addOn ) : base( addOn )
         {
-            // A null addOn leaves the copied members unset, and Price then stays zero.
-            if( addOn != null )
-            {
-                Name = addOn.Name;
-                Phones = addOn.Phones;
-                Types = addOn.Types;
-                Packages = addOn.Packages;
-            }
-
             // Price is set only when there is exactly one package; with several, it stays zero
             // until set elsewhere.
             if( Packages != null && Packages.Count == 1 )

@@ -292,8 +292,6 @@ namespace PhoneDevice
                 case InputView input: return $"\"{input.Text}\"" + (control is Entry entry && entry.TextColor != Color.Default && entry.TextColor != Color.Black ? $" ({entry.TextColor.ToHex()})" : "");
                 case Button button: return button.Text;
                 case Picker picker: return picker.SelectedIndex < 0 ? $"(none) of [{string.Join(", ", picker.Items)}]" : $"{picker.Items[picker.SelectedIndex]} of [{string.Join(", ", picker.Items)}]";
-                case Switch toggle: return toggle.IsToggled ? "on" : "off";
-                case Slider slider: return $"{slider.Value.ToString(CultureInfo.InvariantCulture)} of {slider.Maximum.ToString(CultureInfo.InvariantCulture)}";
                 case DatePicker datePicker: return datePicker.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 case ListView list: return $"{Rows(list).Count} rows, height {list.HeightRequest.ToString(CultureInfo.InvariantCulture)}";
                 case Layout<View> layout when BindableLayout.GetItemsSource(layout) != null: return $"{layout.Children.Count} items";

@@ -98,11 +98,30 @@ namespace Tests
             Assert.Equal(4, grid.Children.Count);
             Assert.Equal("d.png", File(grid.Children[3]));
             Assert.Equal((1, 0), Place(grid.Children[3]));
+            Assert.Equal(2, grid.RowDefinitions.Count);
 
             ((TapGestureRecognizer)grid.Children[1].GestureRecognizers.Single()).SendTapped(grid.Children[1]);
             Assert.Equal(1, tapped);
             ((TapGestureRecognizer)grid.Children[3].GestureRecognizers.Single()).SendTapped(grid.Children[3]);
             Assert.Equal(3, tapped);
+        }
+
+        [Fact]
+        public void RemovingClearingOrUnsettingTheItemsDropsTheirTiles()
+        {
+            var images = new ObservableCollection<GridImage> { new GridImage("a.png"), new GridImage("b.png"), new GridImage("c.png"), new GridImage("d.png") };
+            var grid = new ImageGrid { ItemsSource = images };
+
+            images.RemoveAt(3);
+            Assert.Equal(3, grid.Children.Count);
+            Assert.Single(grid.RowDefinitions);
+
+            images.Clear();
+            Assert.Empty(grid.Children);
+
+            grid.ItemsSource = new ObservableCollection<GridImage> { new GridImage("e.png") };
+            grid.ItemsSource = null;
+            Assert.Empty(grid.Children);
         }
 
         [Fact]

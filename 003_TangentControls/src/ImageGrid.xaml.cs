@@ -50,7 +50,10 @@ namespace Tangent.Controls
                                            {
                                                var collection = bindable as ImageGrid;
                                                if (collection.ItemsSource == null)
+                                               {
+                                                   collection.ReloadData();
                                                    return;
+                                               }
 
                                                if (collection.ItemsSource != null)
                                                    collection.ItemsSource.CollectionChanged += collection.ItemsSource_CollectionChanged;
@@ -267,7 +270,8 @@ namespace Tangent.Controls
 
         private void AdjustPosition(int startIndex, Direction direction)
         {
-            int currentRow = 0;
+            // The last tile's row, which the loop below updates for the tiles it moves.
+            int currentRow = this.Children.Count > 0 ? (int)this.Children[this.Children.Count - 1].GetValue(Grid.RowProperty) : 0;
             for (var ii = startIndex; ii < this.Children.Count; ii++)
             {
                 var child = this.Children[ii];
@@ -292,7 +296,7 @@ namespace Tangent.Controls
                 currentRow = position.Row;
             }
 
-            while (this.RowDefinitions.Count > currentRow)
+            while (this.RowDefinitions.Count > currentRow + 1)
             {
                 this.RowDefinitions.RemoveAt(0);
             }
@@ -328,7 +332,7 @@ namespace Tangent.Controls
                 {
                     currentColumn = 0;
                     currentRow++;
-                    shouldAddRow = currentRow > this.RowDefinitions.Count;
+                    shouldAddRow = currentRow >= this.RowDefinitions.Count;
                 }
             }
 
@@ -341,7 +345,7 @@ namespace Tangent.Controls
             int row = index / this.Columns;
             int column = index % this.Columns;
 
-            if (row > this.RowDefinitions.Count)
+            if (row >= this.RowDefinitions.Count)
             {
                 this.RowDefinitions.Add(new RowDefinition { Height = (double)RowHeight });
             }
@@ -351,6 +355,13 @@ namespace Tangent.Controls
 
         private void ItemsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A reset (Clear) carries no old or new items, so the tiles are laid out afresh.
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                ReloadData();
+                return;
+            }
+
             if (e.OldItems != null)
             {
                 foreach (var oldItem in e.OldItems)

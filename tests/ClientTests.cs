@@ -86,6 +86,10 @@ namespace Tests
             Assert.Contains("ALERT Error: This is a sponsored account. You cannot add fibre to this account. [Ok]", output);
             Assert.Contains("[0] Thabo Nkosi | 8001015009087 | ", Screen(output));
             Assert.IsType<SelectContactPage>(phone.TopPage);
+
+            (phone, output) = Run(Parkview, Then(ToClientSearch, "type IdPassportNumber P7654321", "tap Search", "row Accounts 0"));
+            Assert.Contains("ListView Contacts: 0 rows", Screen(output));
+            Assert.Equal("ACC3001", ViewModel<SelectContactPageViewModel>(phone).Cart.Quote.Account.AccountNumber);
         }
 
         [Fact]
@@ -158,6 +162,14 @@ namespace Tests
 
             (phone, _) = Run(Parkview, Then(ToThabosContacts, "row Contacts 0", "tap Continue", "tap Continue", "yes", "tap Done"));
             Assert.IsType<MapPage>(phone.TopPage);
+
+            var server = SalesBackendServer.Create(new[] { "--Port", "0" }, out _);
+            server.StartAsync().GetAwaiter().GetResult();
+            var unreachable = new ScriptReader(Then(ToThabosContacts, "row Contacts 0", "tap Continue", "tap Continue", "yes"), "yes",
+                () => Task.Run(() => server.StopAsync()).GetAwaiter().GetResult());
+            (phone, output) = Run(server.Urls.First(), unreachable, Parkview);
+            Assert.Contains("ALERT Error: An unexpected error occured. Please try again [Ok]", output);
+            Assert.False(ViewModel<QuotePageViewModel>(phone).IsBusy);
         }
 
         [Fact]

@@ -30,6 +30,24 @@ namespace Tests
             Assert.Contains("Map Map: -26.2341,23.4678", Screen(output));
         }
 
+        class TimedOutGps : Plugin.Geolocator.Abstractions.IGeolocator
+        {
+            public bool IsGeolocationAvailable => true;
+
+            public System.Threading.Tasks.Task<Plugin.Geolocator.Abstractions.Position> GetPositionAsync(System.TimeSpan? timeout = null, System.Threading.CancellationToken? token = null, bool includeHeading = false) =>
+                System.Threading.Tasks.Task.FromException<Plugin.Geolocator.Abstractions.Position>(new System.Threading.Tasks.TaskCanceledException());
+        }
+
+        [Fact]
+        public void AGpsFixThatTimesOutUsesTheDefaultPosition()
+        {
+            var output = new System.IO.StringWriter();
+            var phone = new PhoneDevice.Phone(new System.IO.StringReader(""), output, Parkview);
+            Plugin.Geolocator.CrossGeolocator.Current = new TimedOutGps();
+            phone.Run();
+            Assert.Contains("Map Map: -25.9684,28.1216681", Screen(output.ToString()));
+        }
+
         [Fact]
         public void TypingListsSuggestionsAndTheListHeightFollowsThem()
         {
@@ -83,15 +101,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AServerAnswerThatCannotBeReadShowsTheErrorAlert()
+        public void ASingleMatchThatCannotBePlacedResetsTheTextAndPin()
         {
             // An address the server lists but cannot place: its geocode answer has no geometry.
             var broken = System.Text.Json.Nodes.JsonNode.Parse("{\"docid\":\"BROKEN\",\"formatted_address\":\"1 Broken Row\",\"types\":[],\"address_components\":[]}");
             Backend.Data.Addresses.Add(broken);
             try
             {
-                var (_, output) = Run(Parkview, "type AddressQuery Broken Row", "search AddressQuery", "yes");
-                Assert.Contains("ALERT Error: Object reference not set to an instance of an object. [OK]", output);
+                var (_, output) = Run(Parkview, "type AddressQuery Broken Row", "search AddressQuery");
+                Assert.DoesNotContain("ALERT", output);
+                Assert.Contains("SearchBar AddressQuery: \"\"", Screen(output));
+                Assert.Contains("Map Map: 0,0", Screen(output));
             }
             finally
             {

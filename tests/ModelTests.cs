@@ -136,6 +136,7 @@ namespace Tests
             Assert.False(_validation.IsValidIdNumber("8001015009088"));   // checksum
             Assert.False(_validation.IsValidIdNumber("8013015009085"));   // month 13
             Assert.False(_validation.IsValidIdNumber("800101500908"));    // length
+            Assert.False(_validation.IsValidIdNumber("800101500908 "));   // trailing space
             Assert.False(_validation.IsValidIdNumber(""));
         }
 
@@ -145,6 +146,7 @@ namespace Tests
             Assert.Equal("Male", _validation.GetGenderFromId("8001015009087"));
             Assert.Equal("Female", _validation.GetGenderFromId("9203150123082"));
             Assert.Equal(new DateTime(1992, 3, 15), _validation.GetDateOfBirthFromId("9203150123082"));
+            Assert.Equal(new DateTime(1945, 6, 15), _validation.GetDateOfBirthFromId("4506155009089"));
         }
 
         [Fact]
@@ -167,6 +169,7 @@ namespace Tests
             var lte = helper.GetLteAddOn(addOns, "24 Months");
             Assert.Equal(new[] { "L24" }, lte.Packages.Select(package => package.Id));
             Assert.Equal(89m, lte.Price);
+            Assert.Equal(new[] { "L12" }, helper.GetLteAddOn(addOns, "12 Months").Packages.Select(package => package.Id));
             Assert.Equal(new[] { "24" }, helper.GetVoipAddOn(addOns, "24 Months").Phones.Select(phone => phone.Id));
             Assert.Equal(49m, helper.GetShowMaxAddOn(addOns).Price);
             Assert.Equal(3, helper.GetUpsAddOn(addOns).MaxAmount);
@@ -184,6 +187,9 @@ namespace Tests
         {
             Assert.Equal(new DateTime(1990, 12, 31), JsonConvert.DeserializeObject<Dated>("{\"Date\":\"12/31/1990\"}").Date);
             Assert.Equal(DateTime.MinValue, JsonConvert.DeserializeObject<Dated>("{\"Date\":\"31/12/1990\"}").Date);
+            var written = JsonConvert.SerializeObject(new Dated { Date = new DateTime(1990, 12, 31) });
+            Assert.Equal("{\"Date\":\"12/31/1990\"}", written);
+            Assert.Equal(new DateTime(1990, 12, 31), JsonConvert.DeserializeObject<Dated>(written).Date);
         }
     }
 

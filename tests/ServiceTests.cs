@@ -28,6 +28,7 @@ namespace Tests
             var address = await Geo.GetAddressFromNad(new AddressFromNadRequest { NadAddress = "A3" }, Key);
             Assert.Equal(("45", "Jacaranda Street", "Hatfield", "Pretoria", "Gauteng", "0028", -25.748),
                 (address.StreetNumber, address.Street, address.Suburb, address.Town, address.Province, address.PostalCodeBox, address.Latitude));
+            Assert.Null(await Geo.GetAddressFromNad(new AddressFromNadRequest { NadAddress = "missing" }, Key));
 
             var nearest = await Geo.GetAddressFromCoordinates(new AddressFromCoordinatesRequest { Latitude = -26.1626, Longitude = 28.0309 }, Key);
             Assert.Equal(("A2", "2193"), (nearest.DocId, nearest.PostalCodeStreet));

@@ -105,7 +105,7 @@ namespace SalesBackend
                 return GeoCode(store.Addresses.OrderBy(address => Distance(address, lat, lng)).Take(1));
             });
 
-            app.MapGet("/smart-configurator-mobile-munus/packages", (double? latitude, double? longitude) =>
+            app.MapGet("/salestoolkitservice/fibre/smart-configurator-mobile-munus/packages", (double? latitude, double? longitude) =>
             {
                 var areas = store.Coverage["areas"].AsArray().Where(area => latitude == null || longitude == null || Contains(area, latitude.Value, longitude.Value)).ToList();
                 var packages = areas.SelectMany(area => area["packages"].AsArray().Select(package =>

@@ -3,10 +3,12 @@ using Prism.Navigation;
 using Prism.Services;
 using System;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using BranoTor.Helpers.Interfaces;
 using BranoTor.Models.Data;
 using BranoTor.Models.Request;
+using BranoTor.Services.Constants;
 using BranoTor.Services.Interfaces;
 
 namespace BranoTor.ViewModels
@@ -264,8 +266,8 @@ namespace BranoTor.ViewModels
 
         /// <summary>
         /// Validation and every lookup outcome end here: an ArgumentException from Validate becomes
-        /// an alert with its message, and EndLoader in finally always runs, even when Validate
-        /// throws before StartLoader.
+        /// an alert with its message, any other error the general error alert, and EndLoader in
+        /// finally always runs, even when Validate throws before StartLoader.
         /// </summary>
         public DelegateCommand ContinueWithQuote => new DelegateCommand(async () =>
             {
@@ -323,6 +325,10 @@ namespace BranoTor.ViewModels
                 catch (ArgumentException ae)
                 {
                     await _pageDialogService.DisplayAlertAsync("Error", ae.Message, "OK");
+                }
+                catch (Exception)
+                {
+                    await _pageDialogService.DisplayAlertAsync("Error", ServiceConstants.HandleErrorCode(HttpStatusCode.Ambiguous), "OK");
                 }
 
 

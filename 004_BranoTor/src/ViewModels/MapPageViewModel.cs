@@ -185,10 +185,11 @@ namespace BranoTor.ViewModels
                     if (model.AutoComplete.Count == 1)
                     {
                         // This pinning also replaces AddressDetails, which is what SaveAddress
-                        // sends on.
+                        // sends on. A failed lookup (null) resets the text and pin, as picking a
+                        // suggestion does.
                         var mapModel = await SetAddress(model.AutoComplete[0].DocId);
-                        AddressQuery = mapModel.AddressQuery;
-                        SelectedLocation = mapModel.SelectedLocation;
+                        AddressQuery = mapModel == null ? "" : mapModel.AddressQuery;
+                        SelectedLocation = mapModel == null ? default(Position) : mapModel.SelectedLocation;
 
                         return new ObservableCollection<AutoComplete>();
                     }
@@ -391,13 +392,20 @@ namespace BranoTor.ViewModels
         /// <summary>
         /// Centres the map on the device position when it is available. Otherwise the map starts at
         /// a fixed fallback position, and the alert appears only when geolocation is unsupported or
-        /// unavailable.
+        /// unavailable; a fix that times out or is refused gives the default location.
         /// </summary>
         public override async void OnNavigatingTo(NavigationParameters parameters)
         {
             if (IsLocationAvailable())
             {
-                var position = await GetGpsLocation();
+                Plugin.Geolocator.Abstractions.Position position = null;
+                try
+                {
+                    position = await GetGpsLocation();
+                }
+                catch (Exception)
+                {
+                }
 
                 if (position != null)
                 {

@@ -208,8 +208,11 @@ namespace BranoTor.ViewModels
                 {
                     // Bandwidth is the leading number of the package name up to "Mbps", e.g.
                     // "100Mbps / 200GB" gives 100. Convert.ToInt16 caps it at 32767, and a name
-                    // without "Mbps" makes Substring throw.
-                    var value = Convert.ToInt16(packageItem.Name.Substring(0, packageItem.Name.IndexOf("Mbps", StringComparison.OrdinalIgnoreCase)));
+                    // without "Mbps" adds nothing.
+                    var speedEnd = packageItem.Name.IndexOf("Mbps", StringComparison.OrdinalIgnoreCase);
+                    if (speedEnd < 0)
+                        return;
+                    var value = Convert.ToInt16(packageItem.Name.Substring(0, speedEnd));
 
                     // Only a bigger value replaces the running maximum, so an empty list or all
                     // non-positive values return 0.

@@ -114,7 +114,7 @@ namespace BranoTor.ViewModels
                     NavigationParameters navParams = new NavigationParameters();
                     var navigationPath = "";
                     // When the user cancels the submission alert, navigationPath stays empty and
-                    // NavigateAsync still runs with that empty path.
+                    // the page stays as it is.
                     if (FinalQuote)
                     {
                         if (await _pageDialogService.DisplayAlertAsync("Quote Submission", "Please note that you are about to submit your quote. You will not be able to make any changes to the created quote after this point in the process", "Continue", "Cancel"))
@@ -131,12 +131,23 @@ namespace BranoTor.ViewModels
                         navParams.Add("Cart", Cart);
                         navigationPath = $"{"SearchForClientPage"}";
                     }
-                    await _navigationService.NavigateAsync(navigationPath, navParams);
+                    if (navigationPath != "")
+                        await _navigationService.NavigateAsync(navigationPath, navParams);
                 }
                 catch (HttpServiceException e)
                 {
                     string message = ServiceConstants.HandleErrorCode(e.StatusCode);
                     await _pageDialogService.DisplayAlertAsync("Error", message, "Ok");
+                }
+                catch (Exception)
+                {
+                    // A server that cannot be reached gets the general error rather than a crash.
+                    await _pageDialogService.DisplayAlertAsync("Error", ServiceConstants.HandleErrorCode(System.Net.HttpStatusCode.Ambiguous), "Ok");
+                }
+                finally
+                {
+                    // SubmitQuote starts the loader; it must not stay over the page after an error.
+                    EndLoader();
                 }
             }, CanExecute);
 

@@ -143,9 +143,10 @@ namespace BranoTor.ViewModels
                         if (Cart != null && Cart.Quote != null)
                         {
                             Cart.Quote.Account = account;
-                            // When no contacts come back, FirstOrDefault is null and this line
-                            // throws, which shows the generic error.
-                            Cart.Quote.Account.AccountNumber = contacts.FirstOrDefault().AccountNumber;
+                            // The contacts carry the account detail's number; with no contacts it
+                            // comes from the detail itself, and with no detail loaded this throws,
+                            // which shows the generic error.
+                            Cart.Quote.Account.AccountNumber = contacts.FirstOrDefault()?.AccountNumber ?? AccountDetail.AccountNumber;
                             Cart.Quote.Account.AccountDetail = AccountDetail;
                         }
 

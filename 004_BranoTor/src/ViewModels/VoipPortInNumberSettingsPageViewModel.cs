@@ -268,7 +268,9 @@ namespace BranoTor.ViewModels
             // of the 0; the second and third digits are limited to 1-5 and 0-7.
             const string regex = @"^[0]{1}[1-5]{1}[0-7]{1}[0-9]{7}$|^[+]{1}[2]{1}[7]{1}[1-5]{1}[0-7]{1}[0-9]{7}$";
 
-            // Unlike the two-line path, this number is matched as typed, without SanitizeNumber.
+            // As on the two-line path, the number is converted to +27 form before it is matched.
+            this.PortInNumber = SanitizeNumber(this.PortInNumber);
+
             if (!Regex.Match(this.PortInNumber,regex).Success)
             {
                 throw new ArgumentException("Port-In number 1 number is not valid");

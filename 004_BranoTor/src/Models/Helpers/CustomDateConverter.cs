@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace BranoTor.Models.Helpers
 {
     /// <summary>
-    /// Reads DateTime values from JSON strings in one fixed format, parsed with the invariant
+    /// Reads and writes DateTime values as JSON strings in one fixed format, with the invariant
     /// culture.
     /// </summary>
     public class CustomDateConverter : JsonConverter
@@ -35,21 +35,20 @@ namespace BranoTor.Models.Helpers
                 return result;
             }
 
-            // Null or unparsable text yields DateTime.MinValue, never null, even for a DateTime?
-            // target.
+            // Null reads as null into a DateTime? target; otherwise null or unparsable text yields
+            // DateTime.MinValue.
+            if (text == null && objectType == typeof(DateTime?))
+                return null;
+
             return DateTime.MinValue;
         }
 
         /// <summary>
-        /// Writes an object wrapping the date under "value", not a bare string, so the output is
-        /// not in the format ReadJson expects.
+        /// Writes the date as a string in the same format ReadJson expects.
         /// </summary>
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            JObject o = new JObject();
-            o.Add("value", (DateTime)value);
-
-            o.WriteTo(writer);
+            writer.WriteValue(((DateTime)value).ToString(_format, CultureInfo.InvariantCulture));
         }
     }
 }

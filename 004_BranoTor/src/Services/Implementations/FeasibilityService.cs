@@ -20,7 +20,7 @@ namespace BranoTor.Services.Implementations
         {
             _httpService = httpService;
             _baseUrl = sharedPreferenceHelper.GetObj<string>("baseurl");
-            _url = _baseUrl + "/smart-configurator-mobile-munus/packages";
+            _url = _baseUrl + "/salestoolkitservice/fibre/smart-configurator-mobile-munus/packages";
         }
 
         public async Task<FeasibilityResponse> GetAllPackages(string apiKey)

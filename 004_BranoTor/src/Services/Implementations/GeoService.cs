@@ -36,8 +36,7 @@ namespace BranoTor.Services.Implementations
             // The NAD value is appended to the path unencoded.
             _url = _baseUrl + "/diagrambuilderwsold/api/v1/geo/geocodenad/" + request.NadAddress;
             var geoCodeResponse = await _httpService.GetAsync<GeoCodeHttpResponse>(_url, null, apiKey);
-            // Only the first geocode result is used. An empty result list passes null to
-            // GetAddress.
+            // Only the first geocode result is used. An empty result list gives no address (null).
             return GetAddress(geoCodeResponse.Results.FirstOrDefault());
         }
 
@@ -52,10 +51,13 @@ namespace BranoTor.Services.Implementations
 
         /// <summary>
         /// Expects Geometry.Location and AddressComponents to be present. Components with an
-        /// unlisted Type are ignored.
+        /// unlisted Type are ignored. No geocode result gives no address (null).
         /// </summary>
         public Address GetAddress(GeoCodeResponse geoCodeResponse)
         {
+            if (geoCodeResponse == null)
+                return null;
+
             var address = new Address
             {
                 DocId = geoCodeResponse.DocId,

@@ -22,11 +22,12 @@ namespace BranoTor.Models.Helpers.Implementations
             {
                 if (addOnItem.Name == "LTE As A Backup")
                 {
-                    // Overwrites Packages on the catalogue item itself, so later calls see only
-                    // the already filtered list.
-                    addOnItem.Packages = addOnItem.Packages.Where(packageItem => packageItem.ContractTerm == contractTerm).ToList();
+                    // The term's packages go on a copy, so the catalogue item keeps all of them for
+                    // later calls.
+                    var termAddOn = new AddOn { Name = addOnItem.Name, Phones = addOnItem.Phones, Types = addOnItem.Types,
+                        Packages = addOnItem.Packages.Where(packageItem => packageItem.ContractTerm == contractTerm).ToList() };
 
-                    result = new LteAddOn(addOnItem);
+                    result = new LteAddOn(termAddOn);
                 }
             });
 

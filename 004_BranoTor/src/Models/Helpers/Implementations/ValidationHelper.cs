@@ -6,7 +6,8 @@ namespace BranoTor.Models.Helpers.Implementations
     public class ValidationHelper : Interfaces.IValidationHelper
     {
         /// <summary>
-        /// Reads the birth date from the first six ID digits as yyMMdd.
+        /// Reads the birth date from the first six ID digits as yyMMdd; a year that would lie in the
+        /// future belongs to the century before.
         /// </summary>
         public DateTime GetDateOfBirthFromId(string IdNumber)
         {
@@ -21,6 +22,9 @@ namespace BranoTor.Models.Helpers.Implementations
                        CultureInfo.InvariantCulture,
                        DateTimeStyles.None,
                        out DateTime temp);
+
+            if (temp > DateTime.Now)
+                temp = temp.AddYears(-100);
 
             return temp;
         }
@@ -47,13 +51,12 @@ namespace BranoTor.Models.Helpers.Implementations
         }
 
         /// <summary>
-        /// Any string that parses as a long counts, so a leading sign or surrounding whitespace
-        /// passes.
+        /// Only plain digits count, with no sign or whitespace.
         /// </summary>
         public bool IsNumeric(string text)
         {
             long result;
-            return long.TryParse(text, out result);
+            return long.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out result);
         }
 
         /// <summary>

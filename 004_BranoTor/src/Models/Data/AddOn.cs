@@ -19,7 +19,7 @@ namespace BranoTor.Models.Data
         /// <summary>
         /// Copies a catalogue add-on's name, phones, types and packages; a null add-on copies nothing.
         /// </summary>
-        protected AddOn(AddOn addOn)
+        public AddOn(AddOn addOn)
         {
             if (addOn != null)
             {

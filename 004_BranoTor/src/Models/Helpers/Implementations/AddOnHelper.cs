@@ -24,8 +24,7 @@ namespace BranoTor.Models.Helpers.Implementations
                 {
                     // The term's packages go on a copy, so the catalogue item keeps all of them for
                     // later calls.
-                    var termAddOn = new AddOn { Name = addOnItem.Name, Phones = addOnItem.Phones, Types = addOnItem.Types,
-                        Packages = addOnItem.Packages.Where(packageItem => packageItem.ContractTerm == contractTerm).ToList() };
+                    var termAddOn = new AddOn(addOnItem) { Packages = addOnItem.Packages.Where(packageItem => packageItem.ContractTerm == contractTerm).ToList() };
 
                     result = new LteAddOn(termAddOn);
                 }

@@ -121,7 +121,7 @@ namespace Tangent.Controls
             if (this.ItemsSource != null)
             {
                 // Add first row
-                this.RowDefinitions.Add(new RowDefinition { Height = (double)RowHeight });
+                this.RowDefinitions.Add(new RowDefinition { Height = RowHeight });
                 int currentRow = 0;
                 int count = 0;
                 foreach (var item in this.ItemsSource)
@@ -135,7 +135,7 @@ namespace Tangent.Controls
 
                         if (row > currentRow)
                         {
-                            this.RowDefinitions.Add(new RowDefinition { Height = (double)RowHeight });
+                            this.RowDefinitions.Add(new RowDefinition { Height = RowHeight });
                             currentRow = row;
                         }
 
@@ -195,7 +195,7 @@ namespace Tangent.Controls
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                HeightRequest = (double)RowHeight,
+                HeightRequest = RowHeight,
                 BindingContext = this
             };
 
@@ -207,7 +207,7 @@ namespace Tangent.Controls
                 DownsampleToViewSize = true,
                 RetryCount = 0,
                 RetryDelay = 250,
-                DownsampleHeight = (double)RowHeight
+                DownsampleHeight = RowHeight
             };
             cachedImage.SetValue(Grid.RowSpanProperty, 3);
             cachedImage.SetValue(Grid.ColumnSpanProperty, 3);
@@ -279,15 +279,12 @@ namespace Tangent.Controls
                 var tapGestureRecognizer = new TapGestureRecognizer { Command = this.GridItemClicked, CommandParameter = ii };
                 child.GestureRecognizers.Add(tapGestureRecognizer);
 
-                _ = (int)child.GetValue(Grid.RowProperty);
-                int col = (int)child.GetValue(Grid.ColumnProperty);
-
                 // Ok, calculate the positioning within the grid
                 var position = CalculateChangedItemPosition(child, direction);
 
                 if (position.ShouldAddRow)
                 {
-                    this.RowDefinitions.Add(new RowDefinition { Height = (double)RowHeight });
+                    this.RowDefinitions.Add(new RowDefinition { Height = RowHeight });
                 }
 
                 child.SetValue(Grid.RowProperty, position.Row);
@@ -347,7 +344,7 @@ namespace Tangent.Controls
 
             if (row >= this.RowDefinitions.Count)
             {
-                this.RowDefinitions.Add(new RowDefinition { Height = (double)RowHeight });
+                this.RowDefinitions.Add(new RowDefinition { Height = RowHeight });
             }
 
             return new Positioning(row, column);
@@ -387,12 +384,7 @@ namespace Tangent.Controls
         {
             if (bindable is ImageGrid view)
             {
-                view.ColumnDefinitions.Clear();
-                for (int i = 0; i < (int)newValue; i++)
-                {
-                    view.ColumnDefinitions.Add(new ColumnDefinition());
-                }
-
+                view.UpdateColumns();
                 view.ReloadData();
             }
         }

@@ -14,7 +14,7 @@ namespace BranoTor.Models.Data
 		public string ContactId
 		{
 			get => contactId;
-			set => SetProperty( ref contactId, value, dr.ContactId );
+			set => SetProperty( ref contactId, value, DataModelParams.ContactId );
 		}
 
 		private string contactPartyUID;
@@ -26,21 +26,21 @@ namespace BranoTor.Models.Data
 		public string ContactNumber
 		{
 			get => contactPartyUID;
-			set => SetProperty( ref contactPartyUID, value, dr.ContactNumber );
+			set => SetProperty( ref contactPartyUID, value, DataModelParams.ContactNumber );
 		}
 
 		private string accountId;
 		public string AccountId
 		{
 			get => accountId;
-			set => SetProperty( ref accountId, value, dr.AccountId );
+			set => SetProperty( ref accountId, value, DataModelParams.AccountId );
 		}
 
 		private string accountNumber;
 		public string AccountNumber
 		{
 			get => accountNumber;
-			set => SetProperty( ref accountNumber, value, dr.AccountNumber );
+			set => SetProperty( ref accountNumber, value, DataModelParams.AccountNumber );
 		}
 
 		private string lastName;
@@ -49,7 +49,7 @@ namespace BranoTor.Models.Data
 			get => lastName;
 			// Raises change notice for FullName too, because FullName is computed from LastName
 			// and has no setter of its own.
-			set => SetProperty( ref lastName, value, dr.FullName, dr.LastName );
+			set => SetProperty( ref lastName, value, DataModelParams.FullName, DataModelParams.LastName );
 		}
 
 		private string firstName;
@@ -57,7 +57,7 @@ namespace BranoTor.Models.Data
 		{
 			get => firstName;
 			// Same as LastName: FullName must be refreshed whenever FirstName changes.
-			set => SetProperty( ref firstName, value, dr.FullName, dr.FirstName );
+			set => SetProperty( ref firstName, value, DataModelParams.FullName, DataModelParams.FirstName );
 		}
 
 		private string title;
@@ -68,28 +68,28 @@ namespace BranoTor.Models.Data
 		public string Title
 		{
 			get => title;
-			set => SetProperty( ref title, value, dr.Title );
+			set => SetProperty( ref title, value, DataModelParams.Title );
 		}
 
 		private string jobTitle;
 		public string JobTitle
 		{
 			get => jobTitle;
-			set => SetProperty( ref jobTitle, value, dr.JobTitle );
+			set => SetProperty( ref jobTitle, value, DataModelParams.JobTitle );
 		}
 
 		private string emailAddress;
 		public string EmailAddress
 		{
 			get => emailAddress;
-			set => SetProperty( ref emailAddress, value, dr.EmailAddress );
+			set => SetProperty( ref emailAddress, value, DataModelParams.EmailAddress );
 		}
 
 		private string cellularPhone;
 		public string CellularPhone
 		{
 			get => cellularPhone;
-			set => SetProperty( ref cellularPhone, value, dr.CellularPhone );
+			set => SetProperty( ref cellularPhone, value, DataModelParams.CellularPhone );
 		}
 
 		/// <summary>
@@ -101,14 +101,14 @@ namespace BranoTor.Models.Data
 		public DateTime DateOfBirth
 		{
 			get => dateOfBirth;
-			set => SetProperty( ref dateOfBirth, value, dr.DateOfBirth );
+			set => SetProperty( ref dateOfBirth, value, DataModelParams.DateOfBirth );
 		}
 
 		private string gender;
 		public string Gender
 		{
 			get => gender;
-			set => SetProperty( ref gender, value, dr.Gender );
+			set => SetProperty( ref gender, value, DataModelParams.Gender );
 		}
 
 		private string idType = "ID Number";
@@ -116,7 +116,7 @@ namespace BranoTor.Models.Data
 		public string IdType
 		{
 			get => idType;
-			set => SetProperty( ref idType, value, dr.IdType );
+			set => SetProperty( ref idType, value, DataModelParams.IdType );
 		}
 
 		private string idNumber = "";
@@ -124,7 +124,7 @@ namespace BranoTor.Models.Data
 		public string IdNumber
 		{
 			get => idNumber;
-			set => SetProperty( ref idNumber, value, dr.IdNumber );
+			set => SetProperty( ref idNumber, value, DataModelParams.IdNumber );
 		}
 
 		private DateTime idExpiry = DateTime.Now;
@@ -133,7 +133,7 @@ namespace BranoTor.Models.Data
 		public DateTime IdExpiry
 		{
 			get => idExpiry;
-			set => SetProperty(ref idExpiry, value, dr.IdExpiry );
+			set => SetProperty(ref idExpiry, value, DataModelParams.IdExpiry );
 		}
 
 		private string idCountry;
@@ -141,7 +141,7 @@ namespace BranoTor.Models.Data
 		public string IdCountry
 		{
 			get => idCountry;
-			set => SetProperty( ref idCountry, value, dr.IdCountry );
+			set => SetProperty( ref idCountry, value, DataModelParams.IdCountry );
 		}
 
 		/// <summary>

@@ -1,10 +1,7 @@
-global using dr = BranoTor.Models.Data.DataModelParams;
-
 namespace BranoTor.Models.Data
 {
     /// <summary>
-    /// Names of the data models' properties, raised in their change notifications; also reached
-    /// as dr.
+    /// Names of the data models' properties, raised in their change notifications.
     /// </summary>
     public static class DataModelParams
     {

@@ -15,21 +15,21 @@ namespace BranoTor.Models.Data
 		public string DataType
 		{
 			get => dataType;
-			set => SetProperty(ref dataType, value, dr.DataType);
+			set => SetProperty(ref dataType, value, DataModelParams.DataType);
 		}
 
 		private string[] notes;
 		public string[] Notes
 		{
 			get => notes;
-			set => SetProperty(ref notes, value, dr.Notes);
+			set => SetProperty(ref notes, value, DataModelParams.Notes);
 		}
 
 		private string[] inclusion;
 		public string[] Inclusion
 		{
 			get => inclusion;
-			set => SetProperty( ref inclusion, value, dr.Inclusion);
+			set => SetProperty( ref inclusion, value, DataModelParams.Inclusion);
 		}
 
 	}

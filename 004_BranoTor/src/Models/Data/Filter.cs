@@ -10,14 +10,14 @@ namespace BranoTor.Models.Data
         public string Type
         {
             get => type;
-            set => SetProperty(ref type, value, dr.Type);
+            set => SetProperty(ref type, value, DataModelParams.Type);
         }
 
         private string title;
         public string Title
 		{
 			get => title;
-			set => SetProperty( ref title, value, dr.Title );
+			set => SetProperty( ref title, value, DataModelParams.Title );
 		}
 
 		private T value;
@@ -26,14 +26,14 @@ namespace BranoTor.Models.Data
 			get => value;
 			// this.value names the field, because the setter's implicit parameter is also called
 			// value.
-			set => SetProperty( ref this.value, value, dr.Value);
+			set => SetProperty( ref this.value, value, DataModelParams.Value);
 		}
 
 		private T selectedValue;
 		public T SelectedValue
 		{
 			get => selectedValue;
-			set => SetProperty( ref selectedValue, value, dr.SelectedValue );
+			set => SetProperty( ref selectedValue, value, DataModelParams.SelectedValue );
 		}
 	}
 }

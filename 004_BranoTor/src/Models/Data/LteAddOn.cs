@@ -9,14 +9,14 @@ namespace BranoTor.Models.Data
         public decimal Price
         {
             get => price;
-            set => SetProperty( ref price, value, dr.Price );
+            set => SetProperty( ref price, value, DataModelParams.Price );
         }
 
         private AddOnPackage selectedPackage;
         public AddOnPackage SelectedPackage
         {
             get => selectedPackage;
-            set => SetProperty( ref selectedPackage, value, dr.SelectedPackage );
+            set => SetProperty( ref selectedPackage, value, DataModelParams.SelectedPackage );
         }
 
         // A null addOn leaves the copied members unset, and Price then stays zero.

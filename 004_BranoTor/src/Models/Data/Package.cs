@@ -12,42 +12,42 @@ namespace BranoTor.Models.Data
         public string Id
         {
             get => id;
-            set => SetProperty(ref id, value, dr.Id);
+            set => SetProperty(ref id, value, DataModelParams.Id);
         }
 
         private string name;
         public string Name
         {
             get => name;
-            set => SetProperty(ref name, value, dr.Name);
+            set => SetProperty(ref name, value, DataModelParams.Name);
         }
 
         private decimal price;
         public decimal Price
         {
             get => price;
-            set => SetProperty(ref price, value, dr.Price);
+            set => SetProperty(ref price, value, DataModelParams.Price);
         }
 
         private string contractTerm;
         public string ContractTerm
         {
             get => contractTerm;
-            set => SetProperty(ref contractTerm, value, dr.ContractTerm);
+            set => SetProperty(ref contractTerm, value, DataModelParams.ContractTerm);
         }
 
         private string providerName;
         public string ProviderName
         {
             get => providerName;
-            set => SetProperty(ref providerName, value, dr.ProviderName);
+            set => SetProperty(ref providerName, value, DataModelParams.ProviderName);
         }
 
         private string fibreStatus;
         public string FibreStatus
         {
             get => fibreStatus;
-            set => SetProperty(ref fibreStatus, value, dr.FibreStatus);
+            set => SetProperty(ref fibreStatus, value, DataModelParams.FibreStatus);
         }
 
         private string dataType;
@@ -55,7 +55,7 @@ namespace BranoTor.Models.Data
         public string DataType
         {
             get => dataType;
-            set => SetProperty(ref dataType, value, dr.DataType);
+            set => SetProperty(ref dataType, value, DataModelParams.DataType);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace BranoTor.Models.Data
         public decimal Price
         {
             get => price;
-            set => SetProperty(ref price, value, dr.Price);
+            set => SetProperty(ref price, value, DataModelParams.Price);
         }
 
         public override void AddItemToAddOnItems()

@@ -39,7 +39,7 @@ namespace BranoTor.Models.Data
         public decimal VoipPhonePrice
         {
             get => voipPhonePrice;
-            set => SetProperty(ref voipPhonePrice, value, dr.VoipPhonePrice);
+            set => SetProperty(ref voipPhonePrice, value, DataModelParams.VoipPhonePrice);
         }
 
         private decimal totalVoipPackagePrice;
@@ -49,7 +49,7 @@ namespace BranoTor.Models.Data
         public decimal TotalVoipPackagePrice
         {
             get => totalVoipPackagePrice;
-            set => SetProperty(ref totalVoipPackagePrice, value, dr.TotalVoipPackagePrice);
+            set => SetProperty(ref totalVoipPackagePrice, value, DataModelParams.TotalVoipPackagePrice);
         }
 
         public void SetVoipPhonePriceAndTotalVoipPackagePrice()

@@ -224,19 +224,19 @@ namespace BranoTor.ViewModels
             }
         }
 
-        private bool _isEnableddProvince;
+        private bool _isEnabledProvince;
 
-        public bool IsEnableddProvince
+        public bool IsEnabledProvince
         {
-            get { return _isEnableddProvince; }
+            get { return _isEnabledProvince; }
             set
             {
-                if (_isEnableddProvince == value)
+                if (_isEnabledProvince == value)
                 {
                     return;
                 }
 
-                _isEnableddProvince = value;
+                _isEnabledProvince = value;
                 OnPropertyChanged();
             }
         }
@@ -426,8 +426,8 @@ namespace BranoTor.ViewModels
             }
             if (string.IsNullOrEmpty(addressDetails.Province))
             {
-                IsEnableddProvince = true;
-                IsValidProvince = !IsEnableddProvince;
+                IsEnabledProvince = true;
+                IsValidProvince = !IsEnabledProvince;
             }
             if (string.IsNullOrEmpty(addressDetails.PostalCodeBox))
             {
@@ -438,7 +438,7 @@ namespace BranoTor.ViewModels
             // True only when none of the five inputs has been enabled, whether by this call or by
             // an earlier one. For example, an address missing only its suburb returns false and
             // leaves only the suburb editable.
-            return !IsEnabledStreetName && !IsEnabledSuburb && !IsEnabledCity && !IsEnableddProvince &&
+            return !IsEnabledStreetName && !IsEnabledSuburb && !IsEnabledCity && !IsEnabledProvince &&
                    !IsEnabledPostalCode;
         }
         /// <summary>

@@ -261,13 +261,13 @@ namespace BranoTor.ViewModels
                 };
 
                 // Get Address From Nad
-                var addressFromNandResponse = await _geoService.GetAddressFromNad(addressFromNad, GetApiKey());
+                var addressFromNadResponse = await _geoService.GetAddressFromNad(addressFromNad, GetApiKey());
 
                 // Get Address From GPS Location
                 var addressFromCoordinates = new AddressFromCoordinatesRequest
                 {
-                    Latitude = addressFromNandResponse.Latitude,
-                    Longitude = addressFromNandResponse.Longitude
+                    Latitude = addressFromNadResponse.Latitude,
+                    Longitude = addressFromNadResponse.Longitude
                 };
 
                 var addressFromCoords = await _geoService.GetAddressFromCoordinates(addressFromCoordinates,

@@ -145,7 +145,7 @@ namespace BranoTor.ViewModels
             // list.
             var distinctProviderNames = packages.Select(packageItem => packageItem.ProviderName).Distinct().ToArray();
 
-            var datalDistinctDataTypes = packages.Select(packageItem => packageItem.DataType).Distinct().ToArray();
+            var distinctDataTypes = packages.Select(packageItem => packageItem.DataType).Distinct().ToArray();
 
             var distinctContractTerms = packages.Select(packageItem => packageItem.ContractTerm).Distinct().ToArray();
 
@@ -157,7 +157,7 @@ namespace BranoTor.ViewModels
             // The price is rounded to an int for the slider, e.g. 499.50m becomes 500 under
             // Convert's round-half-to-even rule, and a price beyond int range throws.
             filterGroups.Add(CreateSliderFilterList("General", maxBandwidth, Convert.ToInt32(maxPrice), maxDataCap));
-            filterGroups.Add(CreateSwitchFilterList("Data Type", datalDistinctDataTypes));
+            filterGroups.Add(CreateSwitchFilterList("Data Type", distinctDataTypes));
             filterGroups.Add(CreateSwitchFilterList("Contract Term", distinctContractTerms));
             return filterGroups;
         }
@@ -245,15 +245,15 @@ namespace BranoTor.ViewModels
                     {
                         if (dataCap != null && dataCap.Length >= 2)
                         {
-                            var skittle = dataCap[1].Trim();
+                            var dataCapText = dataCap[1].Trim();
 
                             // This test is case-sensitive while the IndexOf below ignores case, so
                             // "200gb" is skipped.
-                            if (skittle.Contains("GB"))
+                            if (dataCapText.Contains("GB"))
                             {
                                 // A failed parse leaves value at 0, which can never raise the
                                 // maximum.
-                                int.TryParse(skittle.Substring(0, skittle.IndexOf("GB", StringComparison.InvariantCultureIgnoreCase)), out var value);
+                                int.TryParse(dataCapText.Substring(0, dataCapText.IndexOf("GB", StringComparison.InvariantCultureIgnoreCase)), out var value);
 
                                 maxDataCap = value > maxDataCap
                                     ? value

@@ -15,8 +15,8 @@ namespace BranoTor.ViewModels
         public DelegateCommand ReturnToDashboard =>
             _returnToDashboard ?? (_returnToDashboard = new DelegateCommand(async () =>
             {
-                string navigationpage = _sharedPreferenceHelper.GetObj<string>("returnpage");
-                await _navigationService.NavigateAsync(navigationpage);
+                string returnPage = _sharedPreferenceHelper.GetObj<string>("returnpage");
+                await _navigationService.NavigateAsync(returnPage);
             }, CanExecute));
 
         public SalesOrderSubmittedPageViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ISharedPreferenceHelper sharedPreferenceHelper) : base(navigationService, pageDialogService, sharedPreferenceHelper)

@@ -126,11 +126,11 @@ namespace BranoTor.ViewModels
         /// <summary>
         /// With no package the price is zero whatever the line count.
         /// </summary>
-        public decimal GetSettingsPrice(AddOnPackage voipType, int numbersRequired)
+        public decimal GetSettingsPrice(AddOnPackage voipPackage, int numbersRequired)
         {
-            if (voipType != null)
+            if (voipPackage != null)
             {
-                return voipType.Price * numbersRequired;
+                return voipPackage.Price * numbersRequired;
             }
             else
             {

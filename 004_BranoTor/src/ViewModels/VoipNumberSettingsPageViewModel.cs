@@ -88,11 +88,11 @@ namespace BranoTor.ViewModels
         /// Returns zero when no package is selected; otherwise Price times numbersRequired, e.g.
         /// 50.00 with 2 lines is 100.00.
         /// </summary>
-        public decimal GetSettingsPrice(AddOnPackage voipType, int numbersRequired)
+        public decimal GetSettingsPrice(AddOnPackage voipPackage, int numbersRequired)
         {
-            if (voipType != null)
+            if (voipPackage != null)
             {
-                return voipType.Price * numbersRequired;
+                return voipPackage.Price * numbersRequired;
             }
             else
             {

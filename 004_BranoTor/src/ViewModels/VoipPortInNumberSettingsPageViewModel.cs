@@ -185,11 +185,11 @@ namespace BranoTor.ViewModels
             }
         }
 
-        public decimal GetSettingsPrice(AddOnPackage voipType, int numbersRequired)
+        public decimal GetSettingsPrice(AddOnPackage voipPackage, int numbersRequired)
         {
-            if (voipType != null)
+            if (voipPackage != null)
             {
-                return voipType.Price * numbersRequired;
+                return voipPackage.Price * numbersRequired;
             }
             else
             {

@@ -125,8 +125,6 @@ namespace BranoTor.ViewModels
 
         public DelegateCommand ContinueWithQuoteAsync => _continueWithQuoteAsync ?? (_continueWithQuoteAsync = new DelegateCommand(async () =>
         {
-            var route = "";
-
             // FirstOrDefault returns null on an empty package list, so each selected add-on needs
             // at least one package.
             if (Cart.LteAddOn.IsSelected)
@@ -140,7 +138,7 @@ namespace BranoTor.ViewModels
 
             // An interim package with a name sends the agent there first; otherwise straight to
             // the quote.
-            route = Cart.InterimPackage != null && Cart.InterimPackage.Name != null ? "InterimPackagePage" : "QuotePage";
+            var route = Cart.InterimPackage != null && Cart.InterimPackage.Name != null ? "InterimPackagePage" : "QuotePage";
  
             var parameters = new NavigationParameters()
             {
@@ -156,7 +154,7 @@ namespace BranoTor.ViewModels
             // it.
             Cart.UpsAddOn.AddOnQuantity.Quantity = UpsQuantity;
             UpsQuantityIsVisible = false;
-            Cart.UpsAddOn.IsSelected = UpsQuantity > 0 ? true : false;
+            Cart.UpsAddOn.IsSelected = UpsQuantity > 0;
         }));
 
         public DelegateCommand CancelAddOnQuantity => _cancelAddOnQuantity ?? (_cancelAddOnQuantity = new DelegateCommand(() =>

@@ -55,9 +55,8 @@ namespace BranoTor.ViewModels
                 // Get AutoComplete List
                 if (ShouldCallAutoComplete(oldValue, AddressQuery))
                 {
-                    AutoCompleteHttpResponse model = null;
                     // Send to geo api
-                    model = await GetAutoComplete(AddressQuery);
+                    var model = await GetAutoComplete(AddressQuery);
 
                     // A superseded request comes back with a null AutoComplete list, so it lands
                     // here and yields null rather than replacing newer results.

@@ -310,8 +310,7 @@ namespace BranoTor.ViewModels
                 // Providers the preference list doesn't name are appended in order of first
                 // appearance. This gives them an index after every preferred provider instead of
                 // -1, which would sort them first.
-                var unfilteredPreferences = await GetUnfilteredProviders(packagesToFilter, ProviderNameConstants.GetFibreProviderPreferences());
-                var providerNamePreferences = unfilteredPreferences;
+                var providerNamePreferences = await GetUnfilteredProviders(packagesToFilter, ProviderNameConstants.GetFibreProviderPreferences());
                 var statusPreferences = FibrePackageStatusConstants.GetFibrePackageStatusPreferences();
 
                 // Statuses missing from the status preferences get IndexOf -1 and so sort ahead of
@@ -328,8 +327,7 @@ namespace BranoTor.ViewModels
         {
             // Filtering only runs when there is at least one filter group; otherwise the input
             // list, which may be null, is returned unchanged.
-            var lstPkgs = packagesToFilter != null && filterGroup != null && filterGroup.Any() ? await FilterPackages(packagesToFilter, filterGroup) : packagesToFilter;
-            return lstPkgs;
+            return packagesToFilter != null && filterGroup != null && filterGroup.Any() ? await FilterPackages(packagesToFilter, filterGroup) : packagesToFilter;
         }
 
         public async Task<List<string>> GetUnfilteredProviders(List<Package> packages, List<string> preferences)

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using BranoTor.Constants;
 using BranoTor.Helpers.Interfaces;
 using BranoTor.Models.Data;
 using BranoTor.Models.DatabaseModels;
@@ -123,13 +124,13 @@ namespace BranoTor.ViewModels
                             // The stored "navigationpage" value is used as the leading segment of
                             // an absolute path, so it must end in a separator for
                             // "SalesOrderSubmittedPage" to become a separate segment.
-                            navigationPath = $"/{_sharedPreferenceHelper.GetObj<string>("navigationpage")}{"SalesOrderSubmittedPage"}";
+                            navigationPath = $"/{_sharedPreferenceHelper.GetObj<string>("navigationpage")}{NavigationPaths.SalesOrderSubmittedPage}";
                         }
                     }
                     else
                     {
                         navParams.Add("Cart", Cart);
-                        navigationPath = $"{"SearchForClientPage"}";
+                        navigationPath = NavigationPaths.SearchForClientPage;
                     }
                     if (navigationPath != "")
                         await _navigationService.NavigateAsync(navigationPath, navParams);
@@ -231,15 +232,13 @@ namespace BranoTor.ViewModels
         }
         public string GetFilename(string path)
         {
-            string filenameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(path);
-            return filenameWithoutExtension;
+            return System.IO.Path.GetFileNameWithoutExtension(path);
         }
         public string GetFileExtension(string path)
         {
             // Every '.' is removed, not only the leading one, so a path without an extension gives
             // an empty string.
-            string extension = System.IO.Path.GetExtension(path).Replace(".", "");
-            return extension;
+            return System.IO.Path.GetExtension(path).Replace(".", "");
         }
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
